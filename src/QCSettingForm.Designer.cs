@@ -89,7 +89,7 @@ namespace Torvoza.Wms
 
         private void ToolbarExit_Click(object sender, ItemClickEventArgs e)
         {
-
+            Close();
         }
 
         private void ToolbarNew_Click(object sender, ItemClickEventArgs e)
