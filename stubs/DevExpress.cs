@@ -66,7 +66,7 @@ namespace DevExpress.XtraGrid
     public class GridControl : DataGridView
     {
         public GridControl() { AllowUserToAddRows = AllowUserToDeleteRows = false; }
-        public BaseView MainView { get; set; }
+        public BaseView MainView;
         public List<BaseView> ViewCollection { get; } = new List<BaseView>();
     }
 }
@@ -94,7 +94,7 @@ namespace DevExpress.XtraGrid.Views.Base
         public BaseView() { OptionsBehavior.EditableChanged = OnEditableChanged; }
 
         public event BaseContainerValidateEditorEventHandler ValidatingEditor;
-        public string Name { get; set; }
+        public string Name;
         public ViewOptions OptionsBehavior { get; } = new ViewOptions();
         public ViewOptions OptionsNavigation { get; } = new ViewOptions();
         public ViewOptions OptionsSelection { get; } = new ViewOptions();
@@ -128,7 +128,11 @@ namespace DevExpress.XtraGrid.Views.Base
 
         public void UpdateCurrentRow() { GridControl.BindingContext[GridControl.DataSource].EndCurrentEdit(); }
 
-        protected virtual void OnEditableChanged() { GridControl.ReadOnly = !OptionsBehavior.Editable; }
+        protected virtual void OnEditableChanged()
+        {
+            GridControl.EndEdit();
+            GridControl.ReadOnly = !OptionsBehavior.Editable;
+        }
 
         void GridControl_CellValidating(object sender, DataGridViewCellValidatingEventArgs e)
         {

@@ -41,18 +41,18 @@ public class FormTests : IDisposable
 
     void Click(string caption, string answer = null) => Answering(answer, Items(0).First(item => item.Text == caption).PerformClick);
 
-    // Presses 'answer' on the message box that the action opens.
+    // Presses 'answer', else any button, on a message box that the action opens.
     void Answering(string answer, Action action)
     {
         message = null;
-        var timer = new Timer { Interval = 99, Enabled = answer != null };
+        var timer = new Timer { Interval = 99, Enabled = true };
         timer.Tick += (sender, e) =>
         {
             Form box = Application.OpenForms.Cast<Form>().Last();
             if (box == form) return;
             timer.Stop();
             message = (string)box.GetType().GetField("msgbox_text", Hidden).GetValue(box);
-            box.Controls.OfType<Button>().First(button => button.Text == answer).PerformClick();
+            box.Controls.OfType<Button>().First(button => answer == null || button.Text == answer).PerformClick();
         };
         action();
         timer.Dispose();
@@ -105,7 +105,7 @@ public class FormTests : IDisposable
         Assert.True(Grid.IsCurrentCellInEditMode);
         Grid.CancelEdit();
         Type(0, "QCID", "Q01");
-        Assert.False(Grid.IsCurrentCellInEditMode);
+        Assert.Null(message);
     }
 
     [Fact]

@@ -27,7 +27,7 @@ namespace Torvoza.Controls
             Controls.Add(barStatus);
         }
 
-        public EditStatus CurrentEditStatus { get; set; }
+        public EditStatus CurrentEditStatus;
     }
 
     public enum ToolbarItems { Modify, Save, Cancel, Exit }

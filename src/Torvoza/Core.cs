@@ -5,7 +5,7 @@ namespace Torvoza.Core
 {
     public static class LanguageManager
     {
-        // One language ships: every text is its default text.
+        // Only the default language ships.
         public static string GetLanguage(string formName, string key, string defaultText)
         {
             return defaultText;
