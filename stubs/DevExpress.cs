@@ -130,7 +130,7 @@ namespace DevExpress.XtraGrid.Views.Base
 
         protected virtual void OnEditableChanged()
         {
-            GridControl.EndEdit();
+            PostEditor();
             GridControl.ReadOnly = !OptionsBehavior.Editable;
         }
 
