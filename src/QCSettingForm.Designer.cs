@@ -67,8 +67,6 @@ namespace Torvoza.Wms
                     if (row.RowState == DataRowState.Deleted || row.RowState == DataRowState.Detached)
                         continue;
                     string id = ConvertService.ConvertToString(row["QCID"]);
-                    string desc = ConvertService.ConvertToString(row["QCExplain"]);
-                    string QCType = ConvertService.ConvertToString(row["QCType"]);
                     if (string.IsNullOrEmpty(id))
                         row.Delete();
                 }
