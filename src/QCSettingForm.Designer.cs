@@ -177,7 +177,6 @@ namespace Torvoza.Wms
 
         private void InitializeComponent()
         {
-            System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(QCSettingForm));
             this.dvQCSetting = new Torvoza.Controls.DevGridControl();
             this.gvQCSetting = new Torvoza.Controls.DevGridView();
             ((System.ComponentModel.ISupportInitialize)(this.popupMenuContext)).BeginInit();
