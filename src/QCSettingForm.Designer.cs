@@ -36,7 +36,7 @@ namespace Torvoza.Wms
             _BarManager.GetBarItem(ToolbarItems.Save).ItemClick += new ItemClickEventHandler(ToolbarSave_Click);
             _BarManager.GetBarItem(ToolbarItems.Cancel).ItemClick += new ItemClickEventHandler(ToolbarCancel_Click);
             _BarManager.GetBarItem(ToolbarItems.Exit).ItemClick += new ItemClickEventHandler(ToolbarExit_Click);
-            _BarManager.GetBarItem(ToolbarItems.Modify).ItemClick += new ItemClickEventHandler(ToolbarNew_Click);
+            _BarManager.GetBarItem(ToolbarItems.Modify).ItemClick += new ItemClickEventHandler(ToolbarModify_Click);
             _BarManager.GetBarItem(ToolbarItems.Modify).Caption = LanguageManager.GetLanguage("","","编辑(&E)");
             _BarManager.GetBarItem(ToolbarItems.Modify).Glyph = imageList1.Images["Modify"];
             
@@ -90,7 +90,7 @@ namespace Torvoza.Wms
             Close();
         }
 
-        private void ToolbarNew_Click(object sender, ItemClickEventArgs e)
+        private void ToolbarModify_Click(object sender, ItemClickEventArgs e)
         {
             SetControlStatus(EditStatus.Edit);
         }
